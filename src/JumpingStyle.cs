@@ -1,0 +1,21 @@
+using UnityEngine;
+
+public class JumpingStyle : MonoBehaviour
+{
+  /// <summary>
+  /// Jump style choice; the numeric order matters if it is stored as an int.
+  /// </summary>
+  public enum Style
+  {
+    Classic,
+    Realistic
+  }
+
+  [HideInInspector]
+  public PlayerConfigButton currentPlayer;
+
+  private void Awake()
+  {
+
+  }
+}
