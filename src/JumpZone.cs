@@ -62,4 +62,9 @@ public class JumpZone : MonoBehaviour
         }
     }
 
+    // Loading the active scene again starts the tutorial from the beginning.
+    private void RestartTut()
+    {
+        SceneManager.LoadScene(SceneManager.GetActiveScene().name);
+    }
 }

@@ -18,4 +18,13 @@ public class JumpingStyle : MonoBehaviour
   {
 
   }
+
+  /// <summary>
+  /// The style picker's choice, for the slot that SetJumpStyle handed over.
+  /// </summary>
+  public void SetStyle(int style)
+  {
+    currentPlayer.playerStyle = (Style)style;
+    currentPlayer.SavePlayerStyle((Style)style);
+  }
 }

@@ -61,7 +61,7 @@ public class MenuManager : MonoBehaviour
         }
 
         if (SaveManager.Get("winMatches", 0) >= 250)
-            AchievementsManager.UnlockAchievement(Achievement.WIN_250);
+            AchievementsManager.UnlockAchievement(Achievement.Win250);
     }
 
     public void OpenPlayPanel()
@@ -120,7 +120,7 @@ public class MenuManager : MonoBehaviour
         all.AddRange(StageHolder.Instance.SummerStages);
         all.AddRange(StageHolder.Instance.SpecialStages);
         if (all.Where(e => e.Played > 0).ToList().Count >= all.Count)
-            AchievementsManager.UnlockAchievement(Achievement.PLAYED_STAGES);
+            AchievementsManager.UnlockAchievement(Achievement.AllHills);
 
         if (GameManager.Tournament)
         {

@@ -1,0 +1,172 @@
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using Photon.Pun;
+using Photon.Realtime;
+using UnityEngine;
+using UnityEngine.SceneManagement;
+
+/// <summary>
+/// The match: the chosen mode and hills (static, so they survive the scene load), the jumpers'
+/// scores and whose jump comes next.
+/// </summary>
+public class GameManager : MonoBehaviourPunCallbacks
+{
+    public static bool NormalTutorial;
+    public static bool RealisticTutorial;
+    public static bool Training;
+    public static bool Campaign;
+    public static bool Tournament;
+    public static bool FullWeekend;
+
+    public static int StageId;
+    public static List<Stage> Stages = new List<Stage>();
+    public static int PlayersNumber = 1;
+    public static int AIPlayersNumber;
+    public static int AIDifficulty;
+
+    public static string LastMode;
+    public static int LastAI;
+    public static int LastPlayers;
+    public static List<Stage> LastStages;
+
+    /// <summary>
+    /// The game's own time scale, put back after a pause.
+    /// </summary>
+    public static float TimeScaler = 1f;
+
+    public static GameManager Instance;
+
+    public GameObject Tutorial;
+
+    public List<GameObject> TutorialPanels = new List<GameObject>();
+
+    public List<PlayerScore> Scores = new List<PlayerScore>();
+
+    public int CurrentPlayer;
+
+    public bool FirstJump = true;
+
+    public bool OnlineStart;
+
+    /// <summary>
+    /// Seconds left online; starts again at each jump.
+    /// </summary>
+    public float countdown = 30f;
+
+    private float countdownStart;
+
+    private Player[] onlinePlayers;
+
+    /// <summary>
+    /// True once the hill's second round is complete and another hill follows.
+    /// </summary>
+    public bool NextStage
+    {
+        get { return !FirstJump && Scores.All(e => e.DC || e.Distance2 >= 0f) && StageId + 1 < Stages.Count; }
+    }
+
+    void Awake()
+    {
+        Instance = this;
+        countdownStart = countdown;
+
+        if (PhotonNetwork.OfflineMode)
+        {
+            for (int i = 0; i < PlayersNumber; i++)
+                Scores.Add(new PlayerScore());
+            for (int i = 0; i < AIPlayersNumber; i++)
+                Scores.Add(new PlayerScore { AI = true });
+        }
+        else
+        {
+            // Online every player in the room jumps, and this client plays its own entry.
+            onlinePlayers = PhotonNetwork.PlayerList;
+            foreach (Player player in onlinePlayers)
+                Scores.Add(new PlayerScore());
+            CurrentPlayer = Array.IndexOf(onlinePlayers, PhotonNetwork.LocalPlayer);
+        }
+
+        Tutorial.SetActive(NormalTutorial || RealisticTutorial);
+    }
+
+    void Update()
+    {
+        if (!PhotonNetwork.OfflineMode)
+            countdown -= Time.deltaTime;
+    }
+
+    float Distance(PlayerScore score)
+    {
+        return FirstJump ? score.Distance1 : score.Distance2;
+    }
+
+    /// <summary>
+    /// Offline the next jumper still to jump in this round goes; online everyone jumps each round.
+    /// </summary>
+    public void NextJump()
+    {
+        countdown = countdownStart;
+
+        if (!PhotonNetwork.OfflineMode)
+        {
+            foreach (PlayerScore score in Scores)
+                score.Waiting = false;
+            if (Scores.All(e => e.DC || Distance(e) >= 0f))
+                NextRound();
+            return;
+        }
+
+        int next = Scores.FindIndex(CurrentPlayer + 1, e => Distance(e) < 0f);
+        if (next >= 0)
+        {
+            CurrentPlayer = next;
+            return;
+        }
+        if (NextRound())
+            CurrentPlayer = 0;
+    }
+
+    /// <summary>
+    /// The second round follows the first; after it the next hill, and after the last hill the menu.
+    /// </summary>
+    bool NextRound()
+    {
+        if (FirstJump)
+        {
+            FirstJump = false;
+        }
+        else if (StageId + 1 < Stages.Count)
+        {
+            StageId++;
+            FirstJump = true;
+            foreach (PlayerScore score in Scores)
+                score.Distance1 = score.Distance2 = -1f;
+        }
+        else
+        {
+            SceneManager.LoadScene("MainMenu");
+            return false;
+        }
+        return true;
+    }
+
+    [PunRPC]
+    public void SetData(string key, int player, bool value)
+    {
+        if (key == "waiting")
+            Scores[player].Waiting = value;
+    }
+
+    public override void OnPlayerLeftRoom(Player otherPlayer)
+    {
+        int index = Array.FindIndex(onlinePlayers, e => e.ActorNumber == otherPlayer.ActorNumber);
+        if (index >= 0)
+            Scores[index].DC = true;
+    }
+
+    public override void OnLeftRoom()
+    {
+        SceneManager.LoadScene("MainMenu");
+    }
+}
