@@ -82,7 +82,9 @@ public static class Program
                 break;
             case "call":
                 var (target, type, method) = Member(a[1], a[2]);
-                var m = type.GetMethods(Members).First(x => x.Name == method && x.GetParameters().Length == a.Length - 3);
+                // A property stands for its setter, as a control's value does.
+                var m = type.GetMethods(Members).FirstOrDefault(x => x.Name == method && x.GetParameters().Length == a.Length - 3)
+                    ?? type.GetProperty(method, Members)?.SetMethod ?? throw new ArgumentException("no method " + method);
                 object result = null;
                 Guard(a[1], () => result = m.Invoke(target, m.GetParameters().Select((p, i) => Convert(a[i + 3], p.ParameterType)).ToArray()));
                 if (m.ReturnType != typeof(void))
@@ -124,7 +126,11 @@ public static class Program
             default:
                 throw new ArgumentException("unknown command " + a[0]);
         }
+        var loads = Engine.SceneLoads;
         Engine.Frame(0.1f);
+        // A new scene gets its first frame too.
+        if (loads != Engine.SceneLoads)
+            Engine.Frame(0.1f);
     }
 
     static void Guard(string where, Action action)

@@ -21,6 +21,9 @@ namespace UnityEngine
         internal static AsyncOperation loading;
         internal static int activeScene = -1;
 
+        /// <summary>How many scenes have loaded since the start.</summary>
+        public static int SceneLoads { get; private set; }
+
         /// <summary>Runs before the behaviours' Update in each frame (Photon's dispatch).</summary>
         public static event Action BeforeUpdate;
         /// <summary>Runs at the end of each frame (Rewired forgets this frame's input).</summary>
@@ -52,6 +55,7 @@ namespace UnityEngine
             foreach (var g in all.Where(g => g.transform.parent == null && !g.keep && !g.destroyed).ToList())
                 DestroyNow(g);
             activeScene = index;
+            SceneLoads++;
             int first = all.Count;
             building = true;
             try { scenes[index].build(); }
