@@ -160,23 +160,21 @@ public static class Program
     static object Guess(string value) =>
         bool.TryParse(value, out var b) ? b : int.TryParse(value, out var i) ? i : (object)value;
 
-    /// <summary>A name, a path of names joined by '/', or NAME#N for the Nth of that name.</summary>
+    /// <summary>A name, a path of names joined by '/' (each below the one before), NAME#N for the Nth of that name.</summary>
     public static GameObject Find(string spec)
     {
-        int nth = 1;
-        var hash = spec.LastIndexOf('#');
-        if (hash > 0)
+        IEnumerable<GameObject> scope = Engine.Live;
+        GameObject found = null;
+        foreach (var part in spec.Split('/'))
         {
-            nth = int.Parse(spec.Substring(hash + 1));
-            spec = spec.Substring(0, hash);
+            var hash = part.LastIndexOf('#');
+            var nth = hash > 0 ? int.Parse(part.Substring(hash + 1)) : 1;
+            var name = hash > 0 ? part.Substring(0, hash) : part;
+            found = scope.Where(g => g.name == name).Skip(nth - 1).FirstOrDefault() ?? throw new ArgumentException("no object " + spec);
+            scope = found.GetComponentsInChildren<Transform>().Skip(1).Select(t => t.gameObject);
         }
-        var names = spec.Split('/');
-        var found = Engine.Live.Where(g => Matches(g.transform, names, names.Length - 1)).ToList();
-        return nth >= 1 && nth <= found.Count ? found[nth - 1] : throw new ArgumentException("no object " + spec + (hash > 0 ? "#" + nth : ""));
+        return found;
     }
-
-    static bool Matches(Transform t, string[] names, int i) =>
-        t != null && t.gameObject.name == names[i] && (i == 0 || Matches(t.parent, names, i - 1));
 
     static (object target, Type type, string path) Member(string obj, string spec)
     {
@@ -190,7 +188,7 @@ public static class Program
         var go = Find(obj);
         if (typeName == "GameObject")
             return (go, typeof(GameObject), path);
-        var component = go.GetComponents<Component>().FirstOrDefault(c => c.GetType().Name == typeName) ?? throw new ArgumentException(obj + " has no " + typeName);
+        var component = go.GetComponents<Component>().FirstOrDefault(c => c.GetType().Name == typeName || c.GetType().BaseType.Name == typeName) ?? throw new ArgumentException(obj + " has no " + typeName);
         return (component, component.GetType(), path);
     }
 

@@ -204,7 +204,7 @@ public static class Scenes
             Btn("Next" + t.name + "Button", part.gameObject, part.NextItem);
             return part;
         }).ToArray();
-        Btn("BackButton", section, config.BackToConfigPanel);
+        Btn("DoneButton", section, config.BackToConfigPanel);
 
         var row = Prefab("PlayerRow");
         var pcb = Add<PlayerConfigButton>(row);
