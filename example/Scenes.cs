@@ -308,8 +308,8 @@ public static class Scenes
             return n;
         }
         next("NextButton", canvas.PlayerPanel, n => n.ShowPanel);
-        next("NextButton", canvas.ScorePanel, n => n.NextPlayer);
         next("HillSelectButton", canvas.ScorePanel, n => n.SetHillSelect, n => loader.LoadMenu);
+        next("NextButton", canvas.ScorePanel, n => n.NextPlayer);
         Add<NextHillText>(Label("NextHillText", canvas.TournamentScorePanel).gameObject);
         next("NextStageButton", canvas.TournamentScorePanel, n => n.NextStage);
         Add<OnlineJumpCheck>(canvas.OnlineWaitPanel).Time = Label("WaitTime", canvas.OnlineWaitPanel);
