@@ -258,7 +258,6 @@ public static class Scenes
         lobby.PlayersPanel = Go("PlayersPanel", room);
         var vote = Prefab("VoteButton");
         Add<Button>(vote).onClick.AddListener(Add<StageButton>(vote).Select);
-        Label("Label", vote);
         lobby.MapVotePanel = Add<StageButtonSpawner>(Go("MapVotePanel", room, false), s => s.ButtonPrefab = vote);
         var count = Prefab("CountButton");
         Add<Button>(count).onClick.AddListener(Add<CountButton>(count).Select);

@@ -90,6 +90,13 @@ public class GameManager : MonoBehaviourPunCallbacks
         Tutorial.SetActive(NormalTutorial || RealisticTutorial);
     }
 
+    void Start()
+    {
+        // Online the match opens on the scores, whose first Next press gives the start signal.
+        if (!PhotonNetwork.OfflineMode)
+            CanvasManager.Instance.ScorePanel.SetActive(true);
+    }
+
     void Update()
     {
         if (!PhotonNetwork.OfflineMode)

@@ -53,13 +53,13 @@ public class PlayerController : MonoBehaviour
     }
 
     /// <summary>
-    /// Offline the scores show at once; online the jumper waits for the others first.
+    /// Offline the scores show at once; online the wait panel covers them until every jumper is
+    /// done, and OnlineJumpCheck then swaps it for the scores or, after a hill, the tournament table.
     /// </summary>
     public void TurnOnPanel()
     {
-        if (PhotonNetwork.OfflineMode)
-            CanvasManager.Instance.ScorePanel.SetActive(true);
-        else
+        CanvasManager.Instance.ScorePanel.SetActive(true);
+        if (!PhotonNetwork.OfflineMode)
             CanvasManager.Instance.OnlineWaitPanel.SetActive(true);
     }
 
@@ -71,6 +71,8 @@ public class PlayerController : MonoBehaviour
         isSliding = false;
         finalDistance = 0f;
         _landState = 0;
+        // The next flight opens the wait panel afresh, so its waiting flag is sent again.
+        CanvasManager.Instance.OnlineWaitPanel.SetActive(false);
         GameManager.Instance.NextJump();
     }
 }
