@@ -42,11 +42,12 @@ public static class Program
         ReInput.Reset();
         Scenes.Register();
         Engine.LoadScene(0);
+        var bar = Find("LoadingBar").GetComponent<Image>();
         for (int i = 0; i < 100 && SceneManager.GetActiveScene().buildIndex == 0; i++)
         {
-            if (log)
-                Console.WriteLine($"loading: bar at {Find("LoadingBar").GetComponent<Image>().fillAmount:F1}");
             Engine.Frame(0.1f);
+            if (log)
+                Console.WriteLine($"loading: bar at {bar.fillAmount:F1}");
         }
         Engine.Frame(0.1f);
     }

@@ -44,9 +44,11 @@ public class AchievementTests : GameTest
         SteamManager.Initialized = true;
         AchievementsManager.UnlockAchievement(Achievement.Record);
         Assert.Empty(SteamUserStats.Achieved);
+        AchievementsManager.UnlockAchievement(Achievement.Outfit);
+        Assert.Equal(new[] { "ACHIEVEMENT_5" }, SteamUserStats.Achieved);
 
         Program.Start();
-        Assert.Equal(new[] { "ACHIEVEMENT_8" }, SteamUserStats.Achieved);
+        Assert.Equal(new[] { "ACHIEVEMENT_5", "ACHIEVEMENT_5", "ACHIEVEMENT_8" }, SteamUserStats.Achieved);
         Assert.True(((Achievement)Achievement.Record).Unlocked);
     }
 
