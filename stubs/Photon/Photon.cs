@@ -231,8 +231,7 @@ namespace Photon.Pun
 
         public static void Disconnect()
         {
-            if (InRoom)
-                Leave(LocalPlayer);
+            LeaveOnDisconnect();
             offline = connected = false;
             Queue(c => c.OnDisconnected(DisconnectCause.DisconnectByClientLogic));
         }
@@ -296,10 +295,18 @@ namespace Photon.Pun
                 Queue(c => c.OnMasterClientSwitched(room.Master));
         }
 
+        // A client that disconnects while in a room hears OnLeftRoom first, as in PUN.
+        static void LeaveOnDisconnect()
+        {
+            if (!InRoom)
+                return;
+            Leave(LocalPlayer);
+            Queue(c => c.OnLeftRoom());
+        }
+
         internal static void Drop()
         {
-            if (InRoom)
-                Leave(LocalPlayer);
+            LeaveOnDisconnect();
             connected = false;
             Queue(c => c.OnDisconnected(DisconnectCause.ServerTimeout));
         }
