@@ -36,15 +36,13 @@ namespace UnityEngine
 
     public static class Application
     {
-        internal static bool quitRequested;
-
         /// <summary>Set by the host: the folder of the save file.</summary>
         public static string persistentDataPath { get; set; } = Path.Combine(Path.GetTempPath(), "skijump");
         /// <summary>Settable by the host, to take the internet away.</summary>
         public static NetworkReachability internetReachability { get; set; } = NetworkReachability.ReachableViaLocalAreaNetwork;
-        public static bool QuitRequested => quitRequested;
+        public static bool QuitRequested { get; internal set; }
 
-        public static void Quit() => quitRequested = true;
+        public static void Quit() => QuitRequested = true;
     }
 
     public class TextAsset : Object

@@ -44,7 +44,7 @@ namespace UnityEngine
             all.Clear(); invokes.Clear(); coroutines.Clear(); toDestroy.Clear(); scenes.Clear();
             pendingScene = activeScene = -1; loading = null; initialized = false;
             Time.Reset();
-            Application.quitRequested = false;
+            Application.QuitRequested = false;
             Application.internetReachability = NetworkReachability.ReachableViaLocalAreaNetwork;
             AudioSource.PlayedAtPoint.Clear();
         }

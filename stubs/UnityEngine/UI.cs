@@ -315,7 +315,13 @@ namespace UnityEngine.SceneManagement
 
         public static void LoadScene(int sceneBuildIndex) => Engine.RequestScene(sceneBuildIndex);
 
-        public static void LoadScene(string sceneName) => Engine.RequestScene(Engine.SceneIndex(sceneName));
+        public static void LoadScene(string sceneName)
+        {
+            if (Engine.SceneIndex(sceneName) < 0)
+                Debug.Log($"Scene '{sceneName}' couldn't be loaded because it has not been added to the build settings");
+            else
+                Engine.RequestScene(Engine.SceneIndex(sceneName));
+        }
 
         public static AsyncOperation LoadSceneAsync(int sceneBuildIndex) => Engine.loading = new AsyncOperation { scene = sceneBuildIndex, progress = 0f };
     }
