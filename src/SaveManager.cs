@@ -18,7 +18,6 @@ public static class SaveManager
 
     static Dictionary<string, object> data;
     static string loadedFrom;
-    static System.DateTime loadedAt;
 
     static string FilePath => Path.Combine(Application.persistentDataPath, "save.dat");
 
@@ -32,9 +31,8 @@ public static class SaveManager
 
     static Dictionary<string, object> Data()
     {
-        // Reads the file again when it is another file or it changed since the last read.
-        System.DateTime stamp = File.Exists(FilePath) ? File.GetLastWriteTimeUtc(FilePath) : default;
-        if (data == null || loadedFrom != FilePath || loadedAt != stamp)
+        // Every write goes through Set, so the file is read once for each save folder.
+        if (data == null || loadedFrom != FilePath)
         {
             data = new Dictionary<string, object>();
             if (File.Exists(FilePath))
@@ -43,7 +41,6 @@ public static class SaveManager
                     data = (Dictionary<string, object>)Formatter().Deserialize(stream);
             }
             loadedFrom = FilePath;
-            loadedAt = stamp;
         }
         return data;
     }
@@ -60,6 +57,5 @@ public static class SaveManager
         Directory.CreateDirectory(Application.persistentDataPath);
         using (FileStream stream = File.Create(FilePath))
             Formatter().Serialize(stream, values);
-        loadedAt = File.GetLastWriteTimeUtc(FilePath);
     }
 }
