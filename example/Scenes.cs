@@ -162,7 +162,7 @@ public static class Scenes
         Btn("BackButton", optionsPanel, options.GoBack);
 
         PlayerConfig(menu, main, config);
-        Lobby(menu, main);
+        Lobby(menu, main, hill);
     }
 
     static void PlayerConfig(GameObject menu, GameObject main, PlayerConfigMenu config)
@@ -230,7 +230,7 @@ public static class Scenes
         Add<PlayerNamesEdit>(Go("AIs", lists), e => { e.uiElement = aiRow; e.Count = 75; e.AI = true; e.style = style; });
     }
 
-    static void Lobby(GameObject menu, GameObject main)
+    static void Lobby(GameObject menu, GameObject main, GameObject hill)
     {
         var lobbyObject = Go("Lobby", menu);
         Add<PhotonView>(lobbyObject);
@@ -256,9 +256,7 @@ public static class Scenes
         lobby.StartGameButton = Btn("StartGameButton", room, lobby.OnStartGameButtonClicked);
         lobby.ReadyText = Label("ReadyText", room, "Not everyone is ready").gameObject;
         lobby.PlayersPanel = Go("PlayersPanel", room);
-        var vote = Prefab("VoteButton");
-        Add<Button>(vote).onClick.AddListener(Add<StageButton>(vote).Select);
-        lobby.MapVotePanel = Add<StageButtonSpawner>(Go("MapVotePanel", room, false), s => s.ButtonPrefab = vote);
+        lobby.MapVotePanel = Add<StageButtonSpawner>(Go("MapVotePanel", room, false), s => s.ButtonPrefab = hill);
         var count = Prefab("CountButton");
         Add<Button>(count).onClick.AddListener(Add<CountButton>(count).Select);
         lobby.MapCountVotePanel = Add<CountButtonSpawner>(Go("MapCountVotePanel", room, false), s => { s.ButtonPrefab = count; s.Counts = new System.Collections.Generic.List<int> { 1, 3, 5 }; });

@@ -358,8 +358,7 @@ public class LobbyMainPanel : MonoBehaviourPunCallbacks
         // Mode is static so it survives the scene reload used by JoinAgain.
         Mode = mode;
 
-        if (Mode == "Tournament")
-            GameManager.Tournament = true;
+        GameManager.Tournament = Mode == "Tournament";
 
         if (Application.internetReachability == NetworkReachability.NotReachable)
             _openOnlinePopup(TranslationEngine.Instance.Trans["no-internet"], true);
@@ -379,8 +378,7 @@ public class LobbyMainPanel : MonoBehaviourPunCallbacks
     {
         Mode = mode;
 
-        if (Mode == "Tournament")
-            GameManager.Tournament = true;
+        GameManager.Tournament = Mode == "Tournament";
 
         if (PhotonNetwork.IsConnected && !PhotonNetwork.OfflineMode)
         {

@@ -339,5 +339,15 @@ namespace Photon.Pun
         public static void Leave(string nickName) => PhotonNetwork.Leave(Find(nickName));
 
         public static void Drop() => PhotonNetwork.Drop();
+
+        /// <summary>A remote master loads a level: with AutomaticallySyncScene on, the local client follows.</summary>
+        public static void LoadLevel(string nickName, string levelName)
+        {
+            var player = Find(nickName);
+            if (!player.IsMasterClient || player.room != PhotonNetwork.CurrentRoom)
+                throw new InvalidOperationException(nickName + " is not the master of this room");
+            if (PhotonNetwork.AutomaticallySyncScene)
+                SceneManager.LoadScene(levelName);
+        }
     }
 }
