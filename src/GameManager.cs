@@ -117,8 +117,8 @@ public class GameManager : MonoBehaviourPunCallbacks
 
         if (!PhotonNetwork.OfflineMode)
         {
-            foreach (PlayerScore score in Scores)
-                score.Waiting = false;
+            // Only this client's flag is cleared, so the others' flags stay as they sent them.
+            photonView.RPC("SetData", RpcTarget.AllViaServer, "waiting", CurrentPlayer, false);
             if (Scores.All(e => e.DC || Distance(e) >= 0f))
                 NextRound();
             return;
@@ -147,12 +147,17 @@ public class GameManager : MonoBehaviourPunCallbacks
         {
             StageId++;
             FirstJump = true;
+            // A dropped player's jumps never come, so they count as 0.
             foreach (PlayerScore score in Scores)
-                score.Distance1 = score.Distance2 = -1f;
+                score.Distance1 = score.Distance2 = score.DC ? 0f : -1f;
         }
         else
         {
-            SceneManager.LoadScene("MainMenu");
+            // Online the room is left first, and OnLeftRoom loads the menu.
+            if (PhotonNetwork.OfflineMode)
+                SceneManager.LoadScene("MainMenu");
+            else
+                PhotonNetwork.LeaveRoom();
             return false;
         }
         return true;
@@ -168,8 +173,13 @@ public class GameManager : MonoBehaviourPunCallbacks
     public override void OnPlayerLeftRoom(Player otherPlayer)
     {
         int index = Array.FindIndex(onlinePlayers, e => e.ActorNumber == otherPlayer.ActorNumber);
-        if (index >= 0)
-            Scores[index].DC = true;
+        if (index < 0)
+            return;
+        // The dropped player's jumps still to come never arrive, so they count as 0.
+        PlayerScore score = Scores[index];
+        score.DC = true;
+        score.Distance1 = Mathf.Max(score.Distance1, 0f);
+        score.Distance2 = Mathf.Max(score.Distance2, 0f);
     }
 
     public override void OnLeftRoom()

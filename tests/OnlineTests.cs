@@ -18,7 +18,8 @@ public class OnlineTests : GameTest
     [Fact]
     public void TwoReadyPlayersVoteAHillAndTheMasterStartsTheGame()
     {
-        Join("Normal");
+        // Tournament chosen first must not carry over into the Normal room.
+        Run("click OnlineButton", "click TournamentOnlineButton", "click JoinNormalButton", "wait 0.1");
         Assert.True(PhotonNetwork.InRoom && PhotonNetwork.IsMasterClient && Find("InsideRoomPanel").activeSelf);
         Assert.Equal(new[] { "Host:Player 1" }, Entries);
         Assert.False(Lobby.StartGameButton.interactable);
@@ -27,7 +28,7 @@ public class OnlineTests : GameTest
         Assert.Equal(new[] { "Host:Player 1", ":Bob" }, Entries);
         Assert.Equal("Ready!", Get<Text>("PlayerReadyButton/Text").text);
         Assert.False(Lobby.StartGameButton.interactable);
-        Run("remote set Bob IsPlayerReady true", "click VoteButton#3", "remote set Bob MapVote 2");
+        Run("remote set Bob IsPlayerReady true", "click MapVotePanel/HillButton#3", "remote set Bob MapVote 2");
         Assert.True(Lobby.StartGameButton.interactable && !Find("ReadyText").activeSelf);
         Assert.Equal(2, Lobby.MapVotePanel.Buttons[2].Votes);
 
@@ -41,7 +42,7 @@ public class OnlineTests : GameTest
     public void LeavingDropsEntriesAndVotesAndTheHostBadgeFollowsTheMaster()
     {
         Join("Normal");
-        ReadyWithBob("VoteButton#1");
+        ReadyWithBob("MapVotePanel/HillButton#1");
         Run("remote join Cy", "remote set Cy MapVote 2", "remote leave Cy");
         Assert.Equal((1, 1), (Lobby.MapVotePanel.Buttons[0].Votes, Lobby.MapVotePanel.Buttons[2].Votes));
         Assert.Equal(2, Entries.Length);
@@ -120,11 +121,12 @@ public class OnlineTests : GameTest
         Assert.Equal("Time left: 29", Get<Text>("WaitTime").text);
         Run("remote rpc Bob GameManager SetData waiting 1 true");
         Assert.True(CanvasManager.Instance.ScorePanel.activeSelf && !CanvasManager.Instance.OnlineWaitPanel.activeSelf);
-        Run("click ScorePanel/NextButton");
-        Assert.False(Game.FirstJump || Game.Scores.Any(e => e.Waiting));
+        // Bob's Next and flight arrive before this client's Next, and his flag is kept.
+        Run("remote rpc Bob GameManager SetData waiting 1 false", "remote rpc Bob GameManager SetData waiting 1 true", "click ScorePanel/NextButton");
+        Assert.False(Game.FirstJump || Game.Scores[0].Waiting);
 
         GameManager.Stages.Add(StageHolder.Instance.SummerStages[0]);
-        Fly(110);
+        Fly(110, false);
         Assert.True(CanvasManager.Instance.TournamentScorePanel.activeSelf && !CanvasManager.Instance.ScorePanel.activeSelf);
         Run("wait 0.1");
         Assert.Equal((1, true), (GameManager.StageId, Game.FirstJump));
@@ -133,5 +135,22 @@ public class OnlineTests : GameTest
         Assert.True(Game.Scores[1].DC);
         Run("click PauseButton", "click MenuButton", "wait 0.1");
         Assert.Equal("MainMenu", SceneManager.GetActiveScene().name);
+    }
+
+    [Fact]
+    public void APlayerWhoDropsBeforeFlyingDoesNotHoldTheRoundsOrTheNextHill()
+    {
+        Join("Normal");
+        ReadyWithBob("MapVotePanel/HillButton#1");
+        Run("remote join Cy", "remote set Cy IsPlayerReady true", "click StartGameButton", "wait 0.1");
+        GameManager.Stages.Add(StageHolder.Instance.SummerStages[0]);
+        Run("click ScorePanel/NextButton", "remote leave Cy");
+        Fly(100);
+        Assert.True(CanvasManager.Instance.ScorePanel.activeSelf && !CanvasManager.Instance.OnlineWaitPanel.activeSelf);
+
+        Run("click ScorePanel/NextButton", "remote rpc Bob GameManager SetData waiting 1 false");
+        Fly(110);
+        Run("wait 0.1");
+        Assert.Equal((1, 0f, 0f), (GameManager.StageId, Game.Scores[2].Distance1, Game.Scores[2].Distance2));
     }
 }
