@@ -148,6 +148,7 @@ public static class Program
             case "set": PhotonServer.Set(a[2], a[3], Guess(a[4])); break;
             case "leave": PhotonServer.Leave(a[2]); break;
             case "drop": PhotonServer.Drop(); break;
+            case "load": PhotonServer.LoadLevel(a[2], a[3]); break;
             case "rpc":
                 PhotonServer.Find(a[2]);
                 var view = Find(a[3]).GetComponent<PhotonView>();
@@ -245,6 +246,8 @@ public static class Program
             return type == typeof(Vector3) ? new Vector3(v[0], v[1], v[2]) : (object)new Vector2(v[0], v[1]);
         }
         if (type == typeof(object)) return Guess(value);
+        // An event's data is made fresh on the current EventSystem, as a pointer event brings it.
+        if (typeof(BaseEventData).IsAssignableFrom(type)) return Activator.CreateInstance(type, new object[] { EventSystem.current });
         return System.Convert.ChangeType(value, type, CultureInfo.InvariantCulture);
     }
 

@@ -76,7 +76,7 @@ public class RosterTests : GameTest
         Assert.Equal(1, SaveManager.Get("Player2Body", -1));
         Assert.Same(FlagList.Flags[1], Get<Image>("Flag").sprite);
         var materials = Get<SkinnedMeshRenderer>("Preview").materials;
-        Assert.Equal(new[] { "Blue Suit", "Default", "Default", "Blue Suit" }, materials.Select(e => e.name));
+        Assert.Equal(new[] { "Blue Suit", "White Helmet", "Wooden Skis", "Blue Suit" }, materials.Select(e => e.name));
         Assert.Equal(-1, SaveManager.Get("Player0Style", -1));
     }
 }
