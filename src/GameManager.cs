@@ -63,7 +63,7 @@ public class GameManager : MonoBehaviourPunCallbacks
     /// </summary>
     public bool NextStage
     {
-        get { return !FirstJump && Scores.All(e => e.DC || e.Distance2 >= 0f) && StageId + 1 < Stages.Count; }
+        get { return !FirstJump && Scores.All(e => e.Distance2 >= 0f) && StageId + 1 < Stages.Count; }
     }
 
     void Awake()
@@ -119,7 +119,7 @@ public class GameManager : MonoBehaviourPunCallbacks
         {
             // Only this client's flag is cleared, so the others' flags stay as they sent them.
             photonView.RPC("SetData", RpcTarget.AllViaServer, "waiting", CurrentPlayer, false);
-            if (Scores.All(e => e.DC || Distance(e) >= 0f))
+            if (Scores.All(e => Distance(e) >= 0f))
                 NextRound();
             return;
         }
