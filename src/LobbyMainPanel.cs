@@ -67,7 +67,8 @@ public class LobbyMainPanel : MonoBehaviourPunCallbacks
         PhotonNetwork.AutomaticallySyncScene = true;
         if (PhotonNetwork.InRoom)
             PhotonNetwork.LeaveRoom(true);
-        if (PhotonNetwork.IsConnected)
+        bool disconnecting = PhotonNetwork.IsConnected;
+        if (disconnecting)
             PhotonNetwork.Disconnect();
 
         // Offline until the player asks to go online, so Photon calls in the menu work without a
@@ -80,7 +81,10 @@ public class LobbyMainPanel : MonoBehaviourPunCallbacks
         {
             MainMenu.SetActive(false);
             Fade.SetActive(true);
-            OnLoginButtonClicked(Mode);
+
+            // A connect is refused until the disconnect above is done, so OnDisconnected makes it.
+            if (!disconnecting)
+                OnLoginButtonClicked(Mode);
         }
     }
 
@@ -186,9 +190,13 @@ public class LobbyMainPanel : MonoBehaviourPunCallbacks
     public override void OnDisconnected(DisconnectCause cause)
     {
         // Disconnects asked for by this client, such as in Start or from the leave button, raise
-        // no popup.
+        // no popup. A rejoin that Start held back connects once Start's disconnect is done.
         if (cause == DisconnectCause.DisconnectByClientLogic || cause == DisconnectCause.None)
+        {
+            if (JoinAgain)
+                OnLoginButtonClicked(Mode);
             return;
+        }
 
         JoinAgain = false;
 

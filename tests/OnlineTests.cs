@@ -57,6 +57,15 @@ public class OnlineTests : GameTest
     }
 
     [Fact]
+    public void ARejoinOnReloadWhileConnectedWaitsForTheDisconnect()
+    {
+        Join("Normal");
+        Run("click LeaveButton", "set - LobbyMainPanel.JoinAgain true", "load MainMenu", "wait 0.5");
+        Assert.True(PhotonNetwork.InRoom && Find("InsideRoomPanel").activeSelf && !Find("OnlinePopup").activeSelf);
+        Assert.Equal(new[] { "Host:Player 1" }, Entries);
+    }
+
+    [Fact]
     public void OutOfRangeMapIndexesAreIgnored()
     {
         Join("Normal");

@@ -169,7 +169,7 @@ namespace Photon.Pun
     public static class PhotonNetwork
     {
         static readonly List<Action<MonoBehaviourPunCallbacks>> queue = new List<Action<MonoBehaviourPunCallbacks>>();
-        static bool offline, connected;
+        static bool offline, connected, disconnecting;
         internal static readonly List<Room> rooms = new List<Room>();
         static int roomCount;
 
@@ -195,8 +195,9 @@ namespace Photon.Pun
                 if (!value && InRoom)
                     CurrentRoom.Remove(LocalPlayer);
                 offline = value;
+                // Offline mode answers at once, with no server between.
                 if (value)
-                    Queue(c => c.OnConnectedToMaster());
+                    Send(c => c.OnConnectedToMaster());
             }
         }
 
@@ -206,24 +207,35 @@ namespace Photon.Pun
         {
             var due = queue.ToList();
             queue.Clear();
+            // A disconnect is done once its OnDisconnected goes out.
+            disconnecting = false;
             foreach (var callback in due)
-                foreach (var target in Engine.Live.Where(g => g.activeInHierarchy).SelectMany(g => g.GetComponents<MonoBehaviourPunCallbacks>()).Where(c => c.enabled).ToList())
-                    try { callback(target); }
-                    catch (Exception e) { Engine.LogException(e, target.name); }
+                Send(callback);
+        }
+
+        static void Send(Action<MonoBehaviourPunCallbacks> callback)
+        {
+            foreach (var target in Engine.Live.Where(g => g.activeInHierarchy).SelectMany(g => g.GetComponents<MonoBehaviourPunCallbacks>()).Where(c => c.enabled).ToList())
+                try { callback(target); }
+                catch (Exception e) { Engine.LogException(e, target.name); }
         }
 
         internal static void Reset()
         {
             queue.Clear();
             rooms.Clear();
-            offline = connected = AutomaticallySyncScene = false;
+            offline = connected = disconnecting = AutomaticallySyncScene = false;
             LocalPlayer = new Player();
         }
 
+        // Refused in offline mode and while a disconnect is still under way, as in PUN.
         public static bool ConnectUsingSettings()
         {
-            if (offline)
+            if (offline || disconnecting)
+            {
+                Debug.Log("ConnectUsingSettings refused: " + (offline ? "offline mode" : "still disconnecting"));
                 return false;
+            }
             connected = true;
             Queue(c => c.OnConnectedToMaster());
             return true;
@@ -232,6 +244,7 @@ namespace Photon.Pun
         public static void Disconnect()
         {
             LeaveOnDisconnect();
+            disconnecting = connected;
             offline = connected = false;
             Queue(c => c.OnDisconnected(DisconnectCause.DisconnectByClientLogic));
         }
