@@ -12,7 +12,7 @@ public class JumpZone : MonoBehaviour
     {
         PlayerController playerController = col.GetComponent<PlayerController>();
 
-        if ((bool)playerController)
+        if (playerController)
         {
             playerController.PlayerZone = Zone;
         

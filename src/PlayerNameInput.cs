@@ -28,14 +28,14 @@ public class PlayerNameInput : MonoBehaviour
 
 	private void Start()
 	{
-		if ((Object)(object)selectedButton != (Object)null)
+		if (selectedButton != null)
 		{
 			selectedButtonText = selectedButton.GetComponentInChildren<Text>().text;
-			field = ((Component)this).GetComponentInChildren<Text>();
+			field = GetComponentInChildren<Text>();
 			field.text = selectedButtonText;
-			if (Object.op_Implicit((Object)(object)((Component)this).GetComponent<InputField>()))
+			if (GetComponent<InputField>())
 			{
-				((Component)this).GetComponent<InputField>().text = selectedButtonText;
+				GetComponent<InputField>().text = selectedButtonText;
 			}
 		}
 		// AI rows get a random flag the first time and keep it in saves afterwards.
@@ -104,13 +104,13 @@ public class PlayerNameInput : MonoBehaviour
 				if (SaveManager.Get<string>("Player" + i + "Name", TranslationEngine.Instance.Trans["player-text"] + " " + (i + 1)) == value)
 				{
 					ErrorText.text = TranslationEngine.Instance.Trans["inuse-text"];
-					if ((Object)(object)field != (Object)null)
+					if (field != null)
 					{
 						field.text = inputText;
 					}
-					if (Object.op_Implicit((Object)(object)((Component)this).GetComponent<InputField>()))
+					if (GetComponent<InputField>())
 					{
-						((Component)this).GetComponent<InputField>().text = inputText;
+						GetComponent<InputField>().text = inputText;
 					}
 					return;
 				}
@@ -120,13 +120,13 @@ public class PlayerNameInput : MonoBehaviour
 				if (SaveManager.Get<string>("AI Player" + j + "Name", TranslationEngine.Instance.Trans["ai-player-text"] + " " + (j + 1)) == value)
 				{
 					ErrorText.text = TranslationEngine.Instance.Trans["inuse-text"];
-					if ((Object)(object)field != (Object)null)
+					if (field != null)
 					{
 						field.text = inputText;
 					}
-					if (Object.op_Implicit((Object)(object)((Component)this).GetComponent<InputField>()))
+					if (GetComponent<InputField>())
 					{
-						((Component)this).GetComponent<InputField>().text = inputText;
+						GetComponent<InputField>().text = inputText;
 					}
 					return;
 				}
@@ -136,21 +136,21 @@ public class PlayerNameInput : MonoBehaviour
 			if (string.IsNullOrEmpty(value))
 			{
 				selectedButton.GetComponentInChildren<Text>().text = inputText;
-				if (Object.op_Implicit((Object)(object)((Component)this).GetComponent<InputField>()))
+				if (GetComponent<InputField>())
 				{
-					((Component)this).GetComponent<InputField>().text = inputText;
+					GetComponent<InputField>().text = inputText;
 				}
 			}
 			else
 			{
 				SaveManager.Set<string>("Player" + siblingIndex + "Name", value ?? (TranslationEngine.Instance.Trans["player-text"] + " " + (siblingIndex + 1)));
-				if ((Object)(object)field != (Object)null)
+				if (field != null)
 				{
 					field.text = value;
 				}
-				if (Object.op_Implicit((Object)(object)((Component)this).GetComponent<InputField>()))
+				if (GetComponent<InputField>())
 				{
-					((Component)this).GetComponent<InputField>().text = value;
+					GetComponent<InputField>().text = value;
 				}
 			}
 			return;
@@ -161,10 +161,10 @@ public class PlayerNameInput : MonoBehaviour
 			if (SaveManager.Get<string>("Player" + k + "Name", TranslationEngine.Instance.Trans["player-text"] + " " + (k + 1)) == value)
 			{
 				ErrorText.text = TranslationEngine.Instance.Trans["inuse-text"];
-				((Component)this).GetComponentInChildren<Text>().text = SaveManager.Get<string>("AI Player" + Index + "Name", TranslationEngine.Instance.Trans["ai-player-text"] + " " + (Index + 1));
-				if (Object.op_Implicit((Object)(object)((Component)this).GetComponent<InputField>()))
+				GetComponentInChildren<Text>().text = SaveManager.Get<string>("AI Player" + Index + "Name", TranslationEngine.Instance.Trans["ai-player-text"] + " " + (Index + 1));
+				if (GetComponent<InputField>())
 				{
-					((Component)this).GetComponent<InputField>().text = SaveManager.Get<string>("AI Player" + Index + "Name", TranslationEngine.Instance.Trans["ai-player-text"] + " " + (Index + 1));
+					GetComponent<InputField>().text = SaveManager.Get<string>("AI Player" + Index + "Name", TranslationEngine.Instance.Trans["ai-player-text"] + " " + (Index + 1));
 				}
 				return;
 			}
@@ -177,30 +177,29 @@ public class PlayerNameInput : MonoBehaviour
 				if (SaveManager.Get<string>("AI Player" + l + "Name", TranslationEngine.Instance.Trans["ai-player-text"] + " " + (l + 1)) == value)
 				{
 					ErrorText.text = TranslationEngine.Instance.Trans["inuse-text"];
-					((Component)this).GetComponentInChildren<Text>().text = SaveManager.Get<string>("AI Player" + Index + "Name", TranslationEngine.Instance.Trans["ai-player-text"] + " " + (Index + 1));
-					if (Object.op_Implicit((Object)(object)((Component)this).GetComponent<InputField>()))
+					GetComponentInChildren<Text>().text = SaveManager.Get<string>("AI Player" + Index + "Name", TranslationEngine.Instance.Trans["ai-player-text"] + " " + (Index + 1));
+					if (GetComponent<InputField>())
 					{
-						((Component)this).GetComponent<InputField>().text = SaveManager.Get<string>("AI Player" + Index + "Name", TranslationEngine.Instance.Trans["ai-player-text"] + " " + (Index + 1));
+						GetComponent<InputField>().text = SaveManager.Get<string>("AI Player" + Index + "Name", TranslationEngine.Instance.Trans["ai-player-text"] + " " + (Index + 1));
 					}
 					return;
 				}
-				continue;
 			}
 		}
 		if (string.IsNullOrEmpty(value))
 		{
-			((Component)this).GetComponentInChildren<Text>().text = SaveManager.Get<string>("AI Player" + Index + "Name", TranslationEngine.Instance.Trans["ai-player-text"] + " " + (Index + 1));
-			if (Object.op_Implicit((Object)(object)((Component)this).GetComponent<InputField>()))
+			GetComponentInChildren<Text>().text = SaveManager.Get<string>("AI Player" + Index + "Name", TranslationEngine.Instance.Trans["ai-player-text"] + " " + (Index + 1));
+			if (GetComponent<InputField>())
 			{
-				((Component)this).GetComponent<InputField>().text = SaveManager.Get<string>("AI Player" + Index + "Name", TranslationEngine.Instance.Trans["ai-player-text"] + " " + (Index + 1));
+				GetComponent<InputField>().text = SaveManager.Get<string>("AI Player" + Index + "Name", TranslationEngine.Instance.Trans["ai-player-text"] + " " + (Index + 1));
 			}
 			return;
 		}
 		SaveManager.Set<string>("AI Player" + Index + "Name", value ?? (TranslationEngine.Instance.Trans["ai-player-text"] + " " + (Index + 1)));
-		((Component)this).GetComponentInChildren<Text>().text = value;
-		if (Object.op_Implicit((Object)(object)((Component)this).GetComponent<InputField>()))
+		GetComponentInChildren<Text>().text = value;
+		if (GetComponent<InputField>())
 		{
-			((Component)this).GetComponent<InputField>().text = value;
+			GetComponent<InputField>().text = value;
 		}
 	}
 
@@ -211,11 +210,11 @@ public class PlayerNameInput : MonoBehaviour
 	public void UpdateFieldText()
 	{
 		inputText = selectedButton.GetComponentInChildren<Text>().text;
-		field = ((Component)this).GetComponentInChildren<Text>();
+		field = GetComponentInChildren<Text>();
 		field.text = inputText;
-		if (Object.op_Implicit((Object)(object)((Component)this).GetComponent<InputField>()))
+		if (GetComponent<InputField>())
 		{
-			((Component)this).GetComponent<InputField>().text = inputText;
+			GetComponent<InputField>().text = inputText;
 		}
 	}
 

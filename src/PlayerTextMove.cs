@@ -9,19 +9,19 @@ public class PlayerTextMove : MonoBehaviour
 
 	private void OnEnable()
 	{
-		((Component)this).GetComponentInChildren<Animator>().Play("SignallerAnim");
-		((Component)this).GetComponent<Text>().text = TranslationEngine.Instance.Trans["get-ready-text"];
-		((MonoBehaviour)this).Invoke("SetOff", Time);
-		((MonoBehaviour)this).Invoke("SetText", TextChangeTime);
+		GetComponentInChildren<Animator>().Play("SignallerAnim");
+		GetComponent<Text>().text = TranslationEngine.Instance.Trans["get-ready-text"];
+		Invoke("SetOff", Time);
+		Invoke("SetText", TextChangeTime);
 	}
 
 	private void SetOff()
 	{
-		((Component)this).gameObject.SetActive(false);
+		gameObject.SetActive(false);
 	}
 
 	private void SetText()
 	{
-		((Component)this).GetComponent<Text>().text = TranslationEngine.Instance.Trans["go-text"];
+		GetComponent<Text>().text = TranslationEngine.Instance.Trans["go-text"];
 	}
 }

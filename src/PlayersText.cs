@@ -19,7 +19,7 @@ public class PlayersText : MonoBehaviour
 		Translator trans = TranslationEngine.Instance.Trans;
 		playersTranslation = trans["players-count-text"];
 		aiTranslation = trans["ai-players-count-text"];
-		Players = ((Component)this).GetComponent<Text>();
+		Players = GetComponent<Text>();
 		// Every enable resets to one human, the rest AI, and difficulty 0.
 		GameManager.PlayersNumber = 1;
 		// Totals are 75 for a full weekend, else 50; e.g. slider 3 gives 72 or 47 AI.

@@ -8,7 +8,7 @@ public class RandomAudioPlayer : MonoBehaviour
 
 	private void Start()
 	{
-		((Component)this).GetComponent<AudioSource>().Stop();
+		GetComponent<AudioSource>().Stop();
 	}
 
 	private void Update()
@@ -18,7 +18,7 @@ public class RandomAudioPlayer : MonoBehaviour
 	private void OnTriggerEnter2D(Collider2D other)
 	{
 		// Plays only when the player's land state is nonzero.
-		if (((Object)other).name.Contains("Player") && PlayerController.Instance._landState != 0)
+		if (other.name.Contains("Player") && PlayerController.Instance._landState != 0)
 		{
 			PlayRandomAudioSound();
 		}
@@ -30,7 +30,7 @@ public class RandomAudioPlayer : MonoBehaviour
 		if (Random.Range(0, 3) > 0)
 		{
 			randNum = Random.Range(0, audioClips.Length);
-			((Component)this).GetComponent<AudioSource>().PlayOneShot(audioClips[randNum]);
+			GetComponent<AudioSource>().PlayOneShot(audioClips[randNum]);
 		}
 	}
 }

@@ -16,7 +16,7 @@ public class RandomRecord : MonoBehaviour
 
 	private void Rand()
 	{
-		if (!((Object)(object)StageHolder.Instance == (Object)null))
+		if (StageHolder.Instance != null)
 		{
 			List<Stage> list = new List<Stage>();
 			list.AddRange(StageHolder.Instance.WinterStages);
@@ -31,7 +31,7 @@ public class RandomRecord : MonoBehaviour
 				double recordDistance = SaveManager.Get("HighscoreDistance" + stage.StageName + " " + stage.KPoint, 0.0);
 				// A missing holder gives index -1, so the fallback name reads "player 0".
 				int holderIndex = SaveManager.Get("HighscoreName" + stage.StageName + " " + stage.KPoint, -1);
-				((Component)this).GetComponent<Text>().text = $"{TranslationEngine.Instance.Trans["random-record"]}: \n{TranslationEngine.Instance.Trans[stage.StageName]} K-{stage.KPoint} m - {TranslationEngine.Instance.Trans["record-text"].ToLower()}: {recordDistance:F1} m   {"\n" + TranslationEngine.Instance.Trans["record-by"] + " " + SaveManager.Get("Player" + holderIndex + "Name", TranslationEngine.Instance.Trans["player-text"] + " " + (holderIndex + 1))}";
+				GetComponent<Text>().text = $"{TranslationEngine.Instance.Trans["random-record"]}: \n{TranslationEngine.Instance.Trans[stage.StageName]} K-{stage.KPoint} m - {TranslationEngine.Instance.Trans["record-text"].ToLower()}: {recordDistance:F1} m   {"\n" + TranslationEngine.Instance.Trans["record-by"] + " " + SaveManager.Get("Player" + holderIndex + "Name", TranslationEngine.Instance.Trans["player-text"] + " " + (holderIndex + 1))}";
 			}
 		}
 	}

@@ -12,11 +12,11 @@ public class RealisticTutorialTexts : MonoBehaviour
 		// If both tutorial flags are set, the normal text wins because it is applied last.
 		if (GameManager.RealisticTutorial)
 		{
-			((Component)this).GetComponent<Text>().text = TranslationEngine.Instance.Trans["S-" + Text];
+			GetComponent<Text>().text = TranslationEngine.Instance.Trans["S-" + Text];
 		}
 		if (GameManager.NormalTutorial)
 		{
-			((Component)this).GetComponent<Text>().text = TranslationEngine.Instance.Trans["S-" + TextNormal];
+			GetComponent<Text>().text = TranslationEngine.Instance.Trans["S-" + TextNormal];
 		}
 	}
 }

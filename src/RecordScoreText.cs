@@ -7,7 +7,7 @@ public class RecordScoreText : MonoBehaviour
 
 	private void Start()
 	{
-		record = ((Component)this).GetComponent<Text>();
+		record = GetComponent<Text>();
 	}
 
 	private void Update()
@@ -18,6 +18,6 @@ public class RecordScoreText : MonoBehaviour
 			return;
 		}
 		double recordDistance = SaveManager.Get("HighscoreDistance" + GameManager.Stages[GameManager.StageId].StageName + " " + GameManager.Stages[GameManager.StageId].KPoint, 0.0);
-		record.text = $"{TranslationEngine.Instance.Trans["record-text"]}: {recordDistance:F1} m{string.Empty}";
+		record.text = $"{TranslationEngine.Instance.Trans["record-text"]}: {recordDistance:F1} m";
 	}
 }

@@ -24,9 +24,6 @@ namespace UnityEngine
 
         public static implicit operator bool(Object exists) => exists != null;
 
-        // Decompiled lines call the bool conversion by this name.
-        public static bool op_Implicit(Object exists, bool unused = false) => exists != null;
-
         public override bool Equals(object other) => other is Object o ? this == o : other is null && this == null;
 
         public override int GetHashCode() => base.GetHashCode();
