@@ -1,7 +1,6 @@
 using ExitGames.Client.Photon;
 using Photon.Pun;
 using UnityEngine;
-using UnityEngine.Events;
 using UnityEngine.UI;
 
 public class PlayerListEntry : MonoBehaviour
@@ -26,7 +25,7 @@ public class PlayerListEntry : MonoBehaviour
 		// display-only.
 		if (PhotonNetwork.LocalPlayer.ActorNumber != ownerId)
 		{
-			((Component)PlayerReadyButton).gameObject.SetActive(false);
+			PlayerReadyButton.gameObject.SetActive(false);
 			return;
 		}
 		// Initial properties: not ready, the local flag from saved slot 0 (default 0), and MapVote
@@ -41,16 +40,16 @@ public class PlayerListEntry : MonoBehaviour
 			{ "MapVote", -1 }
 		};
 		PhotonNetwork.LocalPlayer.SetCustomProperties(customProperties, null, null);
-		((UnityEvent)PlayerReadyButton.onClick).AddListener((UnityAction)delegate
+		PlayerReadyButton.onClick.AddListener(delegate
 		{
 			// Toggles the local flag first so the label and the sent property agree.
 			isPlayerReady = !isPlayerReady;
 			SetPlayerReady(isPlayerReady);
-			Hashtable customProperties2 = new Hashtable
+			Hashtable readyProperties = new Hashtable
 			{
 				{ "IsPlayerReady", isPlayerReady }
 			};
-			PhotonNetwork.LocalPlayer.SetCustomProperties(customProperties2, null, null);
+			PhotonNetwork.LocalPlayer.SetCustomProperties(readyProperties, null, null);
 			// The master client is told directly after its own property change.
 			if (PhotonNetwork.IsMasterClient)
 			{
@@ -70,12 +69,12 @@ public class PlayerListEntry : MonoBehaviour
 
 	public void SetHost(bool isHost)
 	{
-		HostText.text = ((!isHost) ? string.Empty : "Host");
+		HostText.text = isHost ? "Host" : string.Empty;
 	}
 
 	public void SetPlayerReady(bool playerReady)
 	{
-		((Component)PlayerReadyButton).GetComponentInChildren<Text>().text = (playerReady ? (TranslationEngine.Instance.Trans["ready-lobby-text"] + "!") : (TranslationEngine.Instance.Trans["ready-lobby-text"] + "?"));
-		((Behaviour)PlayerReadyImage).enabled = playerReady;
+		PlayerReadyButton.GetComponentInChildren<Text>().text = (playerReady ? (TranslationEngine.Instance.Trans["ready-lobby-text"] + "!") : (TranslationEngine.Instance.Trans["ready-lobby-text"] + "?"));
+		PlayerReadyImage.enabled = playerReady;
 	}
 }

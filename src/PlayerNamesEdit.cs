@@ -23,18 +23,18 @@ public class PlayerNamesEdit : MonoBehaviour
 		// own Start runs.
 		for (int i = 0; i < Count; i++)
 		{
-			GameObject obj = Object.Instantiate<GameObject>(uiElement, ((Component)this).transform);
-			elementText = obj.GetComponentInChildren<Text>();
-			if (!((Object)(object)obj.GetComponentInChildren<PlayerNameInput>() == (Object)null))
+			GameObject element = Instantiate(uiElement, transform);
+			elementText = element.GetComponentInChildren<Text>();
+			if (element.GetComponentInChildren<PlayerNameInput>() != null)
 			{
-				obj.GetComponentInChildren<PlayerNameInput>().Index = i;
-				obj.GetComponentInChildren<PlayerNameInput>().AI = AI;
+				element.GetComponentInChildren<PlayerNameInput>().Index = i;
+				element.GetComponentInChildren<PlayerNameInput>().AI = AI;
 				if (AI)
 				{
-					((Component)obj.GetComponentInChildren<PlayerNameInput>()).GetComponentInChildren<Text>().text = SaveManager.Get<string>("AI Player" + i + "Name", TranslationEngine.Instance.Trans["ai-player-text"] + " " + (i + 1));
-					if (Object.op_Implicit((Object)(object)obj.GetComponentInChildren<InputField>()))
+					element.GetComponentInChildren<PlayerNameInput>().GetComponentInChildren<Text>().text = SaveManager.Get<string>("AI Player" + i + "Name", TranslationEngine.Instance.Trans["ai-player-text"] + " " + (i + 1));
+					if (element.GetComponentInChildren<InputField>())
 					{
-						obj.GetComponentInChildren<InputField>().text = SaveManager.Get<string>("AI Player" + i + "Name", TranslationEngine.Instance.Trans["ai-player-text"] + " " + (i + 1));
+						element.GetComponentInChildren<InputField>().text = SaveManager.Get<string>("AI Player" + i + "Name", TranslationEngine.Instance.Trans["ai-player-text"] + " " + (i + 1));
 					}
 				}
 			}
@@ -43,9 +43,9 @@ public class PlayerNamesEdit : MonoBehaviour
 		{
 			// Human rows take their names from the saved slot matching the child position,
 			// defaulting to "player N" with N one-based.
-			for (int j = 0; j < ((Component)this).transform.childCount; j++)
+			for (int j = 0; j < transform.childCount; j++)
 			{
-				((Component)((Component)this).transform.GetChild(j)).GetComponentInChildren<Text>().text = SaveManager.Get<string>("Player" + j + "Name", TranslationEngine.Instance.Trans["player-text"] + " " + (j + 1));
+				transform.GetChild(j).GetComponentInChildren<Text>().text = SaveManager.Get<string>("Player" + j + "Name", TranslationEngine.Instance.Trans["player-text"] + " " + (j + 1));
 			}
 		}
 	}
@@ -55,19 +55,19 @@ public class PlayerNamesEdit : MonoBehaviour
 		// Refreshes names on every enable so edits made elsewhere show up.
 		if (!AI)
 		{
-			for (int i = 0; i < ((Component)this).transform.childCount; i++)
+			for (int i = 0; i < transform.childCount; i++)
 			{
-				((Component)((Component)this).transform.GetChild(i)).GetComponentInChildren<Text>().text = SaveManager.Get<string>("Player" + i + "Name", TranslationEngine.Instance.Trans["player-text"] + " " + (i + 1));
+				transform.GetChild(i).GetComponentInChildren<Text>().text = SaveManager.Get<string>("Player" + i + "Name", TranslationEngine.Instance.Trans["player-text"] + " " + (i + 1));
 			}
 			return;
 		}
-		for (int j = 0; j < ((Component)this).transform.childCount; j++)
+		for (int j = 0; j < transform.childCount; j++)
 		{
-			Transform child = ((Component)this).transform.GetChild(j);
-			((Component)((Component)child).GetComponentInChildren<PlayerNameInput>()).GetComponentInChildren<Text>().text = SaveManager.Get<string>("AI Player" + j + "Name", TranslationEngine.Instance.Trans["ai-player-text"] + " " + (j + 1));
-			if (Object.op_Implicit((Object)(object)((Component)child).GetComponentInChildren<InputField>()))
+			Transform child = transform.GetChild(j);
+			child.GetComponentInChildren<PlayerNameInput>().GetComponentInChildren<Text>().text = SaveManager.Get<string>("AI Player" + j + "Name", TranslationEngine.Instance.Trans["ai-player-text"] + " " + (j + 1));
+			if (child.GetComponentInChildren<InputField>())
 			{
-				((Component)child).GetComponentInChildren<InputField>().text = SaveManager.Get<string>("AI Player" + j + "Name", TranslationEngine.Instance.Trans["ai-player-text"] + " " + (j + 1));
+				child.GetComponentInChildren<InputField>().text = SaveManager.Get<string>("AI Player" + j + "Name", TranslationEngine.Instance.Trans["ai-player-text"] + " " + (j + 1));
 			}
 		}
 	}

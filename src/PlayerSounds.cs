@@ -22,8 +22,8 @@ public class PlayerSounds : MonoBehaviour
 
 	private void Awake()
 	{
-		source = ((Component)this).GetComponent<AudioSource>();
-		player = ((Component)this).GetComponent<PlayerController>();
+		source = GetComponent<AudioSource>();
+		player = GetComponent<PlayerController>();
 	}
 
 	private void Start()
@@ -42,26 +42,22 @@ public class PlayerSounds : MonoBehaviour
 
 	public void PlayStartSound()
 	{
-		int num = Random.Range(0, start.Length);
-		AudioSource.PlayClipAtPoint(start[num], ((Component)this).transform.position, source.volume);
+		AudioSource.PlayClipAtPoint(start[Random.Range(0, start.Length)], transform.position, source.volume);
 	}
 
 	public void PlayJumpSound()
 	{
-		int num = Random.Range(0, jump.Length);
-		AudioSource.PlayClipAtPoint(jump[num], ((Component)this).transform.position, source.volume);
+		AudioSource.PlayClipAtPoint(jump[Random.Range(0, jump.Length)], transform.position, source.volume);
 	}
 
 	public void PlayLandGoodSound()
 	{
-		int num = Random.Range(0, landGood.Length);
-		AudioSource.PlayClipAtPoint(landGood[num], ((Component)this).transform.position, source.volume);
+		AudioSource.PlayClipAtPoint(landGood[Random.Range(0, landGood.Length)], transform.position, source.volume);
 	}
 
 	public void PlayLandBadSound()
 	{
-		int num = Random.Range(0, landBad.Length);
-		AudioSource.PlayClipAtPoint(landBad[num], ((Component)this).transform.position, source.volume);
+		AudioSource.PlayClipAtPoint(landBad[Random.Range(0, landBad.Length)], transform.position, source.volume);
 	}
 
 	private void PlaySlideSound(bool sliding)
@@ -72,8 +68,7 @@ public class PlayerSounds : MonoBehaviour
 		{
 			startedPlaying = true;
 			// Only the first two slide clips are ever chosen; the array needs at least two.
-			int num = Random.Range(0, 2);
-			source.clip = slidingSound[num];
+			source.clip = slidingSound[Random.Range(0, 2)];
 			source.Play();
 		}
 		else if (!sliding)

@@ -9,7 +9,7 @@ public class RecordCheck : MonoBehaviour
 	[SerializeField]
 	private CanvasManager canvas;
 
-	private double recordF;
+	private double recordDistance;
 
 	private PlayerController playerController;
 
@@ -17,10 +17,10 @@ public class RecordCheck : MonoBehaviour
 
 	private void Start()
 	{
-		canvas = Object.FindObjectOfType(typeof(CanvasManager)) as CanvasManager;
-		playerController = Object.FindObjectOfType<PlayerController>();
+		canvas = FindObjectOfType<CanvasManager>();
+		playerController = FindObjectOfType<PlayerController>();
 		winPopup = canvas.winPopup;
-		recordF = SaveManager.Get("HighscoreDistance" + GameManager.Stages[GameManager.StageId].StageName + " " + GameManager.Stages[GameManager.StageId].KPoint, 0.0);
+		recordDistance = SaveManager.Get("HighscoreDistance" + GameManager.Stages[GameManager.StageId].StageName + " " + GameManager.Stages[GameManager.StageId].KPoint, 0.0);
 	}
 
 	private void OnTriggerEnter2D(Collider2D col)
@@ -29,16 +29,16 @@ public class RecordCheck : MonoBehaviour
 		if (!GameManager.NormalTutorial && !GameManager.RealisticTutorial && !GameManager.Training)
 		{
 			// Respawn re-reads the saved record and rearms the check for the next jump.
-			if (((Component)col).tag == "Respawn")
+			if (col.tag == "Respawn")
 			{
-				recordF = SaveManager.Get("HighscoreDistance" + GameManager.Stages[GameManager.StageId].StageName + " " + GameManager.Stages[GameManager.StageId].KPoint, 0.0);
+				recordDistance = SaveManager.Get("HighscoreDistance" + GameManager.Stages[GameManager.StageId].StageName + " " + GameManager.Stages[GameManager.StageId].KPoint, 0.0);
 				canNewRecord = false;
 			}
 			// canNewRecord stops repeated Finish triggers from starting more checks in the same
 			// jump.
-			if (((Component)col).tag == "Finish" && !canNewRecord)
+			if (col.tag == "Finish" && !canNewRecord)
 			{
-				((MonoBehaviour)this).StartCoroutine(checkRecord());
+				StartCoroutine(checkRecord());
 			}
 		}
 	}
@@ -48,7 +48,7 @@ public class RecordCheck : MonoBehaviour
 		canNewRecord = true;
 		// Waits a second so the final distance and landing state are settled.
 		yield return new WaitForSeconds(1f);
-		if ((double)playerController.finalDistance > recordF && PlayerController.Instance.ActualState == PlayerController.State.Landing)
+		if (playerController.finalDistance > recordDistance && PlayerController.Instance.ActualState == PlayerController.State.Landing)
 		{
 			winPopup.SetActive(true);
 		}

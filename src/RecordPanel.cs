@@ -21,7 +21,7 @@ public class RecordPanel : MonoBehaviour
 		int holderIndex = SaveManager.Get("HighscoreName" + Stage.StageName + " " + Stage.KPoint, -1);
 		// A record of zero or less counts as none; the holder line stays empty while the saved
 		// index is below 0.
-		Record.text = $"{((recordDistance > 0.0) ? (TranslationEngine.Instance.Trans["record-text"] + ": " + recordDistance.ToString("F1") + " m") : TranslationEngine.Instance.Trans["no-record-text"])}";
-		NameOfHolder.text = $"{((holderIndex >= 0) ? SaveManager.Get("Player" + holderIndex + "Name", TranslationEngine.Instance.Trans["player-text"] + " " + (holderIndex + 1)) : string.Empty)}";
+		Record.text = (recordDistance > 0.0) ? (TranslationEngine.Instance.Trans["record-text"] + ": " + recordDistance.ToString("F1") + " m") : TranslationEngine.Instance.Trans["no-record-text"];
+		NameOfHolder.text = (holderIndex >= 0) ? SaveManager.Get("Player" + holderIndex + "Name", TranslationEngine.Instance.Trans["player-text"] + " " + (holderIndex + 1)) : string.Empty;
 	}
 }
