@@ -89,12 +89,12 @@ public class PauseMenu : MonoBehaviour
         // qualification is switched on first.
         if (GameManager.FullWeekend)
         {
-            var score = GameManager.Instance.Scores.OrderByDescending(e => e.Score).ToList().FindIndex(e => e.AI == false);
+            var bestHumanPlace = GameManager.Instance.Scores.OrderByDescending(e => e.Score).ToList().FindIndex(e => e.AI == false);
             if (FullWeekQualification.startQualification)
             {
                 SceneManager.LoadScene("Game");
             }
-            else if (score < 50 && FullWeekQualification.startQualification)
+            else if (bestHumanPlace < 50 && FullWeekQualification.startQualification)
             {
                 FullWeekQualification.startQualification = false;
                 SceneManager.LoadScene("Game");
