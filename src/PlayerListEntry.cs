@@ -39,7 +39,7 @@ public class PlayerListEntry : MonoBehaviour
 			},
 			{ "MapVote", -1 }
 		};
-		PhotonNetwork.LocalPlayer.SetCustomProperties(customProperties, null, null);
+		PhotonNetwork.LocalPlayer.SetCustomProperties(customProperties);
 		PlayerReadyButton.onClick.AddListener(delegate
 		{
 			// Toggles the local flag first so the label and the sent property agree.
@@ -49,7 +49,7 @@ public class PlayerListEntry : MonoBehaviour
 			{
 				{ "IsPlayerReady", isPlayerReady }
 			};
-			PhotonNetwork.LocalPlayer.SetCustomProperties(readyProperties, null, null);
+			PhotonNetwork.LocalPlayer.SetCustomProperties(readyProperties);
 			// The master client is told directly after its own property change.
 			if (PhotonNetwork.IsMasterClient)
 			{
